@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class DoorHandleCoordinator : MonoBehaviour {
+    private int magnetGripCount=0;
+    public int requiredGripCount = 2;
+
+	void HandleGripStart () {
+        magnetGripCount += 1;
+        // The door releases only when the count equals the required number exactly, e.g. the
+        // second of two grips.
+        if (magnetGripCount == requiredGripCount)
+        {
+            ReleaseDoor();
+        }
+	}
+
+    void HandleGripEnd()
+    {
+        magnetGripCount -= 1;
+    }
+
+
+    /// <summary>
+    /// A low break force lets the fixed joints snap under small loads, freeing the door.
+    /// </summary>
+    void ReleaseDoor()
+    {
+        FixedJoint[] fixedJoints = this.GetComponents<FixedJoint>();
+        foreach(FixedJoint joint in fixedJoints)
+        {
+            joint.breakForce = 3;
+        }
+    }
+}
