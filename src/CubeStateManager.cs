@@ -9,7 +9,7 @@ public class CubeStateManager : MonoBehaviour
 {
 	public GameObject sidePanelsParent;
 	public GameObject bodyParent;
-	public CubeType cubeType;
+	public LanraRo.CUBE_TYPE cubeType;
 
 	public Material smileMat;
 	public Material smileBodyMat;

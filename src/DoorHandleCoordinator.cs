@@ -3,6 +3,7 @@ using UnityEngine;
 public class DoorHandleCoordinator : MonoBehaviour {
     private int magnetGripCount=0;
     public int requiredGripCount = 2;
+    private bool doorOpened = false;
 
 	void HandleGripStart () {
         magnetGripCount += 1;
@@ -29,6 +30,16 @@ public class DoorHandleCoordinator : MonoBehaviour {
         foreach(FixedJoint joint in fixedJoints)
         {
             joint.breakForce = 3;
+        }
+    }
+
+    // A weakened joint broke, so the door is open. Each door tells the game manager once.
+    void OnJointBreak(float breakForce)
+    {
+        if (!doorOpened)
+        {
+            doorOpened = true;
+            GameManager.Current.SendMessage("DoorOpened");
         }
     }
 }

@@ -149,7 +149,7 @@ public class TouchInputManager : MonoBehaviour {
 
     void HandleOn_PinchEnd(Gesture gesture)
     {
-		Camera.main.SendMessage("SetZoom",0f);
+		Camera.main.SendMessage("SetZoom",(object)0f);
         pinching = false;
     }
 
@@ -161,8 +161,8 @@ public class TouchInputManager : MonoBehaviour {
         // gestures do not also spin the camera.
         if (JoystickInterface.JoyInUse || pinching)
         {                
-            Camera.main.SendMessage("SetRotate", 0f);
-			Camera.main.SendMessage ("SetHeight", 0f);
+            Camera.main.SendMessage("SetRotate", (object)0f);
+			Camera.main.SendMessage ("SetHeight", (object)0f);
         }
         else if (!gesture.IsOverUIElement())
         {
@@ -176,8 +176,8 @@ public class TouchInputManager : MonoBehaviour {
         //dont drag the camera up and down 100 units
         else
         {
-            Camera.main.SendMessage("SetRotate", 0f);
-			Camera.main.SendMessage("SetHeight", 0f);
+            Camera.main.SendMessage("SetRotate", (object)0f);
+			Camera.main.SendMessage("SetHeight", (object)0f);
         }
 
     }
@@ -186,8 +186,8 @@ public class TouchInputManager : MonoBehaviour {
     void HandleOn_DragEnd(Gesture gesture)
     {
     //stop the camera from moving
-        Camera.main.SendMessage("SetRotate", 0f);
-		Camera.main.SendMessage("SetHeight", 0f);
+        Camera.main.SendMessage("SetRotate", (object)0f);
+		Camera.main.SendMessage("SetHeight", (object)0f);
     }
 
     /// <summary>

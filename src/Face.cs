@@ -1,0 +1,8 @@
+/// <summary>
+/// The face a cube shows.
+/// </summary>
+public enum Face
+{
+    Frown,
+    Smile
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Counts the cubes stacked on its platform (the cubes inside its trigger) and gives the count to
+/// the game manager as the score when it changes.
+/// </summary>
+public class StackScoreNotifier : MonoBehaviour
+{
+    private List<GameObject> stackedCubes = new List<GameObject>();
+    private int stackCount = 0;
+
+    void OnTriggerEnter(Collider other) {
+        if (other.gameObject.tag == "RobotCube" && !stackedCubes.Contains(other.gameObject)) {
+            stackedCubes.Add(other.gameObject);
+            updateCount();
+        }
+    }
+
+    void OnTriggerExit(Collider other) {
+        if (stackedCubes.Remove(other.gameObject)) {
+            updateCount();
+        }
+    }
+
+    private void updateCount() {
+        // Destroyed cubes leave no exit behind them
+        stackedCubes.RemoveAll(cube => cube == null);
+        if (stackedCubes.Count != stackCount) {
+            stackCount = stackedCubes.Count;
+            GameManager.Current.setCubeScore(stackCount);
+        }
+    }
+
+    public void reset() {
+        stackedCubes.Clear();
+        stackCount = 0;
+    }
+}

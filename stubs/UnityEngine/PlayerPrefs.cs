@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine's PlayerPrefs: saved settings, kept in memory for the run (EngineHost.Reset clears them).
+using System.Collections.Generic;
+
+namespace UnityEngine {
+    public static class PlayerPrefs {
+        private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        private static T Get<T>(string key, T defaultValue) {
+            object value;
+            return values.TryGetValue(key, out value) && value is T ? (T)value : defaultValue;
+        }
+
+        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
+        public static void SetInt(string key, int value) { values[key] = value; }
+        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
+        public static void SetString(string key, string value) { values[key] = value; }
+        public static bool HasKey(string key) { return values.ContainsKey(key); }
+        public static void DeleteAll() { values.Clear(); }
+        public static void Save() { }
+    }
+}

@@ -1,0 +1,33 @@
+// Stand-in for UnityEngine's Random: one seeded generator; InitState (or seed) makes a run repeatable.
+namespace UnityEngine
+{
+    public static class Random
+    {
+        private static int currentSeed = System.Environment.TickCount;
+        private static System.Random generator = new System.Random(currentSeed);
+
+        public static void InitState(int seed)
+        {
+            currentSeed = seed;
+            generator = new System.Random(seed);
+        }
+
+        public static int seed
+        {
+            get { return currentSeed; }
+            set { InitState(value); }
+        }
+
+        // A float in [0, 1], both ends included.
+        public static float value
+        {
+            get { return generator.Next(0, 16777217) / 16777216f; }
+        }
+
+        // Both ends included.
+        public static float Range(float min, float max) { return min + (max - min) * value; }
+
+        // The top is excluded; an empty range gives min.
+        public static int Range(int min, int max) { return max > min ? generator.Next(min, max) : min; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine's RuntimePlatform: the players a build can run on (here always LinuxPlayer).
+namespace UnityEngine {
+    public enum RuntimePlatform {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        WebGLPlayer = 17
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine's SendMessageOptions: whether a message nobody receives is an error.
+namespace UnityEngine {
+    public enum SendMessageOptions {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+}
