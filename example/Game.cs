@@ -17,8 +17,12 @@ public class Game {
 
     private TextWriter output = Console.Out;
 
+    // The cubes that sit in a spawner pad's trigger, with the pad.
+    private static Dictionary<Collider, Collider> onPad = new Dictionary<Collider, Collider>();
+
     public Game() {
         EngineHost.Reset();
+        onPad.Clear();
         Screens.Register(Levels.Register);
         Guard(EngineHost.LoadFirstScene);
         for(int i = 0; i < 3; i++) {
@@ -157,7 +161,7 @@ public class Game {
         }
         GameObject first = null;
         foreach(GameObject go in ActiveObjects()) {
-            if(go.name == name) {
+            if(Named(go, name)) {
                 if(usable == null || usable(go)) {
                     return go;
                 }
@@ -170,6 +174,15 @@ public class Game {
             return first;
         }
         throw new CommandError("no active object named " + name);
+    }
+
+    /// <summary>A name, or ROOT/NAME for an object under the root ROOT ("Robot2/2").</summary>
+    private static bool Named(GameObject go, string name) {
+        int slash = name.IndexOf('/');
+        if(slash < 0) {
+            return go.name == name;
+        }
+        return go.name == name.Substring(slash + 1) && go.transform.root.name == name.Substring(0, slash);
     }
 
     private static bool IsControl(GameObject go) {
@@ -283,6 +296,7 @@ public class Game {
         Gesture gesture = WorldGesture(null);
         gesture.deltaPosition = new Vector2(dx, dy);
         EasyTouch.RaiseDrag(gesture);
+        EngineHost.RunFrame();
         EasyTouch.RaiseDragEnd(gesture);
     }
 
@@ -307,6 +321,25 @@ public class Game {
         Collider other = Find(words[2], go => go.GetComponent<Collider>() != null).GetComponent<Collider>();
         if(trigger == null || other == null) {
             throw new CommandError((trigger == null ? words[1] : words[2]) + " has no collider");
+        }
+        Touch(trigger, other, enter);
+    }
+
+    /// <summary>
+    /// A contact as the physics engine reports it: a cube that enters a trigger other than a
+    /// gripper's has left the spawner pad it sat on.
+    /// </summary>
+    public static void Touch(Collider trigger, Collider other, bool enter) {
+        bool pad = trigger.GetComponent<CubeSpawner>() != null;
+        Collider oldPad;
+        if(enter && !pad && trigger.gameObject.tag != "Grip" && onPad.TryGetValue(other, out oldPad)) {
+            Touch(oldPad, other, false);
+        }
+        if(pad && enter) {
+            onPad[other] = trigger;
+        }
+        else if(pad) {
+            onPad.Remove(other);
         }
         if(enter) {
             EngineHost.TriggerEnter(trigger, other);

@@ -18,7 +18,7 @@ public static class Levels {
     /// <summary>A kind of level and its options.</summary>
     class Row {
         public Kind kind;
-        public bool tutorial;       // EventCountTutorial on the GUI, the level waits for it
+        public bool tutorial;       // EventCountTutorial on the GUI (a manual level waits for it)
         public bool rail;           // a second robot ("Robot2") on a slider rail
         public bool thrower;        // CubeThrowSpawner with explosive cubes and a prop to respawn
         public bool dropThrough;    // a "DropThrough" goal next to the bin
@@ -33,7 +33,7 @@ public static class Levels {
                           goal = "Put 3 cubes in the bin." },
         /* 1 */ new Row { kind = Kind.Timed, stars = new[] { 5, 3, 1 }, required = 5,
                           goal = "Press Start, then put 5 cubes in the bin within 30 seconds." },
-        /* 2 */ new Row { kind = Kind.Automatic, stars = new[] { 4, 2, 1 }, required = 4,
+        /* 2 */ new Row { kind = Kind.Automatic, tutorial = true, stars = new[] { 4, 2, 1 }, required = 4,
                           goal = "Save arm positions and cube spawns, then press Start to replay them." },
         /* 3 */ new Row { kind = Kind.AutomaticNoTimer, stars = new[] { 3, 2, 1 }, required = 3,
                           goal = "Use saved positions to put exactly 3 cubes in the bin." },
@@ -63,6 +63,7 @@ public static class Levels {
 
     static void Build(int level) {
         Row row = Rows[LevelRows[level - 1]];
+        CubeNumber.counts.Clear();
         bool automatic = row.kind != Kind.ManualNoTimer && row.kind != Kind.Timed;
         bool hasModeButton = row.kind == Kind.Timed || row.kind == Kind.Automatic || row.kind == Kind.Stacking;
 
@@ -97,7 +98,7 @@ public static class Levels {
         gm.baseCubeScoreRequired = row.required;
         gm.automaticTimeAllowed = row.seconds;
         gm.addToCubeScore = true;
-        gm.waitForTutorial = row.tutorial;
+        gm.waitForTutorial = row.tutorial && !automatic;
         gm.gameObjectsToNotifyCountdown = new GameObject[0];
         gm.railControllers = new RailController[0];
         gm.prefabsToSpawn = new GameObject[0];
@@ -117,7 +118,6 @@ public static class Levels {
             if (row.thrower) {
                 CubeThrowSpawner thrower = Pad<CubeThrowSpawner>("Spawner", -3, 0, cube, bomb);
                 thrower.throwForce = new Vector3(120, 60, 0);
-                thrower.hideWhileSpawn = true;
                 spawner = thrower;
             }
             else {
@@ -126,7 +126,7 @@ public static class Levels {
             spawner.whenSpawnAggressive = CubeSpawner.CubeSpawnSystem.AutomaticOnly;
             spawner.whenSpawnRefill = CubeSpawner.CubeSpawnSystem.ManualOnly;
             spawner.aggressiveSpawnInterval = 2f;
-            if (row.thrower || row.kind == Kind.Stacking) spawner.explosiveCubeChance = 0.25f;
+            if (row.thrower) { spawner.explosiveCubeChance = 0.25f; spawner.aggressiveSpawnInterval = 3f; }
             gm.cubeSpawners = new[] { spawner };
         }
         else {
@@ -135,6 +135,7 @@ public static class Levels {
         CubeGoalSpawner goalSpawner = Pad<CubeGoalSpawner>("GoalSpawner", 3, 2.5f, release, bomb);
         goalSpawner.whenSpawnAggressive = CubeSpawner.CubeSpawnSystem.Never;
         goalSpawner.whenSpawnRefill = CubeSpawner.CubeSpawnSystem.Never;
+        goalSpawner.spawnHeight = 3f; // drops the scored cubes onto the pile from above
         gm.goalCubeSpawner = goalSpawner;
 
         // Goals
@@ -170,9 +171,9 @@ public static class Levels {
 
         // GUI
         GameObject canvas = Kit.Canvas();
-        gm.guiController = Gui(row, gm, canvas, joystickInterface, automatic, hasModeButton);
+        gm.guiController = Gui(row, canvas, joystickInterface, automatic, hasModeButton);
 
-        if (row.kind == Kind.Final) BuildFinal((AutomaticGameManagerFinal)gm, canvas, goalSpawner);
+        if (row.kind == Kind.Final) BuildFinal((AutomaticGameManagerFinal)gm, canvas);
     }
 
     // ------------------------------------------------------------------ world parts
@@ -199,6 +200,7 @@ public static class Levels {
     /// <summary>A cube asset: faces, body, particles and sounds; explosive ones count down.</summary>
     static GameObject CubePrefab(string name, bool explosive, bool release) {
         GameObject c = Kit.Obj(name);
+        c.AddComponent<CubeNumber>();
         c.tag = release ? "RobotCubeScored" : "RobotCube";
         c.AddComponent<Rigidbody>();
         Box(c, false, new Vector3(0.5f, 0.5f, 0.5f));
@@ -337,7 +339,7 @@ public static class Levels {
     /// The last level's parts: two doors held by fixed joints, each with two magnet handles, the
     /// cubes waiting behind them, the sphere that rises to collect them, the lightning and the fade.
     /// </summary>
-    static void BuildFinal(AutomaticGameManagerFinal gm, GameObject canvas, CubeGoalSpawner goalSpawner) {
+    static void BuildFinal(AutomaticGameManagerFinal gm, GameObject canvas) {
         int grippable = LayerMask.NameToLayer("MagnetGrippable");
         for (int d = 1; d <= 2; d++) {
             GameObject door = Kit.Obj("Door" + d, null, d == 1 ? -1.5f : 1.5f, 1.5f, 4);
@@ -416,7 +418,7 @@ public static class Levels {
 
     // ------------------------------------------------------------------ the GUI
 
-    static GuiController Gui(Row row, GameManager gm, GameObject canvas, JoystickInterface joystickInterface,
+    static GuiController Gui(Row row, GameObject canvas, JoystickInterface joystickInterface,
                              bool automatic, bool hasModeButton) {
         GameObject guiObject = Kit.UI("GUI", canvas);
         GuiController gui = automatic ? guiObject.AddComponent<AutomaticGuiController>() : guiObject.AddComponent<GuiController>();
@@ -467,7 +469,7 @@ public static class Levels {
         else gui.manualSpecificGui = new[] { grip.gameObject, newCube.gameObject };
 
         if (automatic) ProgrammingGui((AutomaticGuiController)gui, canvas);
-        if (row.tutorial) Tutorial(gui, canvas, joystickObject, grip.gameObject, newCube.gameObject);
+        if (row.tutorial) Tutorial(gui, canvas, !automatic, joystickObject, grip.gameObject, newCube.gameObject);
         return gui;
     }
 
@@ -550,25 +552,17 @@ public static class Levels {
     }
 
     /// <summary>
-    /// The first level's tutorial, on the GUI object (the game manager sends HandleEvent there):
-    /// timed and event sections, a counted joystick section, a pinging joystick and callout arrow;
-    /// the level starts at section 3.
+    /// A tutorial on the GUI object (the game manager sends HandleEvent there), with a callout
+    /// arrow. The manual one (first level): a timed section, a counted joystick section with the
+    /// joystick pinging, a joint section pointing at the JointFocusPanel, grip and score sections;
+    /// the level starts at section 3. The programming one: save, load, overwrite and start
+    /// sections, cancelled when the mode switches to automatic.
     /// </summary>
-    static void Tutorial(GuiController gui, GameObject canvas, GameObject joystick, GameObject grip, GameObject newCube) {
+    static void Tutorial(GuiController gui, GameObject canvas, bool manual, GameObject joystick,
+                         GameObject grip, GameObject newCube) {
         EventCountTutorial tutorial = gui.gameObject.AddComponent<EventCountTutorial>();
         gui.useTutorial = true;
         gui.tutorialGui = tutorial;
-
-        JoystickAnimator joyPing = joystick.AddComponent<JoystickAnimator>();
-        joyPing.focusTriggerName = "Focus";
-        joyPing.animator = Kit.Animator(joystick, "Idle", "Wiggle");
-        joyPing.animator.AddTransition("Idle", "Wiggle", "Focus");
-
-        GameObject jointPanel = Kit.UI("JointFocusPanel", canvas);
-        jointPanel.GetComponent<RectTransform>().sizeDelta = new Vector2(80, 80);
-        JointFocusPanelAnimator jointPing = jointPanel.AddComponent<JointFocusPanelAnimator>();
-        jointPing.animator = Kit.Animator(jointPanel, "Idle");
-        jointPanel.SetActive(false);
 
         GameObject arrow = Kit.UI("CalloutArrow", canvas);
         arrow.AddComponent<Image>();
@@ -576,24 +570,83 @@ public static class Levels {
         Pinger<AnimationManager>(arrow);
         tutorial.calloutArrow = arrow;
 
-        tutorial.tutorialStrings = new[] {
-            "Welcome to the robot lab!",
-            "Move the joystick to turn the arm's joint.",
-            "Tap one of the arm's spheres to pick that joint.",
-            "Move the gripper onto the cube and press Grip.",
-            "Now drop the cube into the bin!"
-        };
-        tutorial.tutorialLengths = new[] { 3, 0, 0, 0, 0 };
-        tutorial.tutorialDelays = new[] { 2, 2, 2, 2, 2 };
-        tutorial.guiToFocusOn = new GameObject[] { null, joystick, jointPanel, grip, null };
-        tutorial.focusAnimation = new[] { false, true, true, true, false };
-        tutorial.useCalloutArrow = new[] { false, true, true, true, false };
-        tutorial.eventTriggers = new[] {
-            GameEvent.Timer, GameEvent.JoystickUse, GameEvent.JointFocusSwitch, GameEvent.RobotArmGrip, GameEvent.CubeScore
-        };
-        tutorial.guiToHide = new[] { newCube };
+        if (manual) {
+            JoystickAnimator joyPing = joystick.AddComponent<JoystickAnimator>();
+            joyPing.focusTriggerName = "Focus";
+            joyPing.animator = Kit.Animator(joystick, "Idle", "Wiggle");
+            joyPing.animator.AddTransition("Idle", "Wiggle", "Focus");
+
+            GameObject jointPanel = Kit.UI("JointFocusPanel", canvas);
+            jointPanel.GetComponent<RectTransform>().sizeDelta = new Vector2(80, 80);
+            jointPanel.AddComponent<JointFocusPanelAnimator>().animator = Kit.Animator(jointPanel, "Idle");
+            jointPanel.SetActive(false);
+
+            tutorial.tutorialStrings = new[] {
+                "Welcome to the robot lab!",
+                "Move the joystick to turn the arm's joint.",
+                "Tap one of the arm's spheres to pick that joint.",
+                "Move the gripper onto the cube and press Grip.",
+                "Now drop the cube into the bin!"
+            };
+            tutorial.tutorialLengths = new[] { 3, 0, 0, 0, 0 };
+            tutorial.guiToFocusOn = new GameObject[] { null, joystick, jointPanel, grip, null };
+            tutorial.focusAnimation = new[] { false, true, true, true, false };
+            tutorial.eventTriggers = new[] {
+                GameEvent.Timer, GameEvent.JoystickUse, GameEvent.JointFocusSwitch, GameEvent.RobotArmGrip, GameEvent.CubeScore
+            };
+            tutorial.guiToHide = new[] { newCube };
+            tutorial.indexToStartLevel = 3;
+        }
+        else {
+            AutomaticGuiController auto = (AutomaticGuiController)gui;
+            tutorial.tutorialStrings = new[] {
+                "Move the arm, then press Save Position to remember the pose.",
+                "Tap a saved slot to move the arm back to it.",
+                "Long-press a slot to overwrite it with the arm's pose.",
+                "Press Start to replay your program!"
+            };
+            tutorial.tutorialLengths = new[] { 0, 0, 0, 0 };
+            tutorial.guiToFocusOn = new GameObject[] {
+                gui.manualSpecificGui[2], auto.positionButtons[0].gameObject, auto.positionButtons[0].gameObject, gui.modeButton.gameObject
+            };
+            tutorial.focusAnimation = new[] { true, true, false, true };
+            tutorial.eventTriggers = new[] {
+                GameEvent.NewPositionClick, GameEvent.LoadPositionClick, GameEvent.OverwritePositionClick, GameEvent.ModeSwitchClick
+            };
+            tutorial.guiToHide = new GameObject[0];
+        }
+        tutorial.useCalloutArrow = tutorial.focusAnimation;
+        tutorial.tutorialDelays = new int[tutorial.tutorialStrings.Length];
+        for (int i = 0; i < tutorial.tutorialDelays.Length; i++) tutorial.tutorialDelays[i] = 2;
         tutorial.eventToCount = GameEvent.JoystickUse;
         tutorial.requiredEventCount = 3;
-        tutorial.indexToStartLevel = 3;
+    }
+}
+
+/// <summary>
+/// Host helper on the cube assets: Instantiate names every copy "Cube(Clone)", so each spawned cube
+/// is renamed "Cube1", "Cube2", ... ("BombCube1", "GoalCube1", ...) for the player to type, and
+/// the new name is printed (host output, not an engine note).
+/// </summary>
+public class CubeNumber : MonoBehaviour {
+    public static System.Collections.Generic.Dictionary<string, int> counts = new System.Collections.Generic.Dictionary<string, int>();
+
+    void Awake() {
+        string baseName = name.Replace("(Clone)", "");
+        int n;
+        counts.TryGetValue(baseName, out n);
+        counts[baseName] = ++n;
+        name = baseName + n;
+        System.Console.WriteLine("spawned: " + name);
+    }
+
+    // The physics engine reports a cube spawned on a pad as entering the pad's trigger.
+    void Start() {
+        Collider cube = GetComponent<Collider>();
+        foreach (Collider c in Physics.OverlapSphere(transform.position, 0.5f)) {
+            if (c.isTrigger && c.GetComponent<CubeSpawner>() != null) {
+                Game.Touch(c, cube, true);
+            }
+        }
     }
 }

@@ -148,7 +148,7 @@ namespace UnityEngine {
                     Safely(() => CallLifeCycle(b, "Start"));
                 }
             // At timeScale 1 one FixedUpdate a frame (Time.fixedDeltaTime defaults to FrameLength), none at 0.
-            for (; Time.fixedAccumulator + 1e-6 >= Time.fixedDeltaTime; Time.fixedAccumulator -= Time.fixedDeltaTime) {
+            for (; Time.fixedDeltaTime > 0f && Time.fixedAccumulator + 1e-6 >= Time.fixedDeltaTime; Time.fixedAccumulator -= Time.fixedDeltaTime) {
                 Time.inFixedUpdate = true;
                 try { Pass("FixedUpdate"); }
                 finally { Time.inFixedUpdate = false; }
