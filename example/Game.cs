@@ -354,6 +354,10 @@ public class Game {
         if(joint == null) {
             throw new CommandError(name + " has no joint");
         }
+        // The physics engine never breaks a joint of infinite strength.
+        if(float.IsPositiveInfinity(joint.breakForce)) {
+            throw new CommandError(name + "'s joint holds");
+        }
         EngineHost.BreakJoint(joint);
     }
 
