@@ -235,7 +235,7 @@ public class ScreenTests {
     public void UnlockItemScreen_AfterBeatingLevel2_ShowsItem_ThenNextLevel() {
         Game g = Level2();
         g.Do("click Mode", "wait 4");
-        for (int cube = 2; cube <= 6; cube++) {
+        for (int cube = 1; cube <= 5; cube++) {
             g.Do("enter Bin Cube" + cube, "wait 2");
         }
         int mark = Play.Mark;
