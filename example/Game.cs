@@ -26,7 +26,7 @@ public class Game {
         Screens.Register(Levels.Register);
         Guard(EngineHost.LoadFirstScene);
         for(int i = 0; i < 3; i++) {
-            Guard(EngineHost.RunFrame);
+            Guard(delegate { EngineHost.RunFrame(); });
         }
     }
 
@@ -70,8 +70,8 @@ public class Game {
         case "tap": Act(delegate { Tap(words); }); break;
         case "doubletap": Act(delegate { DoubleTap(rest); }); break;
         case "longtap": Act(delegate { LongTap(rest); }); break;
-        case "drag": Act(delegate { Drag(Number(words, 1), Number(words, 2)); }); break;
-        case "pinch": Act(delegate { Pinch(Number(words, 1)); }); break;
+        case "drag": Guard(delegate { Drag(Number(words, 1), Number(words, 2)); }); break;
+        case "pinch": Guard(delegate { Pinch(Number(words, 1)); }); break;
         case "enter": Act(delegate { Contact(words, true); }); break;
         case "exit": Act(delegate { Contact(words, false); }); break;
         case "break": Act(delegate { Break(rest); }); break;
@@ -83,19 +83,23 @@ public class Game {
         }
     }
 
-    /// <summary>Acts, then runs one frame; exceptions from the game are printed, not thrown.</summary>
     /// <summary>
-    /// When the frame loaded another scene, two more frames let it start (Start, then the
-    /// coroutines that wait a frame), as a player sees it.
+    /// Each input acts in a frame of its own, at the start of its Update pass, where the engine's
+    /// touches come; one more frame follows, as no player touches twice in one frame. When a frame
+    /// loaded another scene, two more frames let it start (Start, then the coroutines that wait a
+    /// frame), as a player sees it.
     /// </summary>
-    private void Act(System.Action action) {
+    private void Act(params System.Action[] inputs) {
         int notes = EngineHost.Notes.Count;
-        if(Guard(action)) {
-            Guard(EngineHost.RunFrame);
-            if(SceneLoadedSince(notes) && !EngineHost.QuitRequested) {
-                Guard(EngineHost.RunFrame);
-                Guard(EngineHost.RunFrame);
+        foreach(System.Action input in inputs) {
+            if(!Guard(delegate { EngineHost.RunFrame(input); })) {
+                return;
             }
+        }
+        Guard(delegate { EngineHost.RunFrame(); });
+        if(SceneLoadedSince(notes) && !EngineHost.QuitRequested) {
+            Guard(delegate { EngineHost.RunFrame(); });
+            Guard(delegate { EngineHost.RunFrame(); });
         }
     }
 
@@ -295,17 +299,13 @@ public class Game {
     private void Drag(float dx, float dy) {
         Gesture gesture = WorldGesture(null);
         gesture.deltaPosition = new Vector2(dx, dy);
-        EasyTouch.RaiseDrag(gesture);
-        EngineHost.RunFrame();
-        EasyTouch.RaiseDragEnd(gesture);
+        Act(delegate { EasyTouch.RaiseDrag(gesture); }, delegate { EasyTouch.RaiseDragEnd(gesture); });
     }
 
     private void Pinch(float delta) {
         Gesture gesture = WorldGesture(null);
         gesture.deltaPinch = delta;
-        EasyTouch.RaisePinch(gesture);
-        EngineHost.RunFrame();
-        EasyTouch.RaisePinchEnd(gesture);
+        Act(delegate { EasyTouch.RaisePinch(gesture); }, delegate { EasyTouch.RaisePinchEnd(gesture); });
     }
 
     private void Contact(string[] words, bool enter) {

@@ -81,13 +81,14 @@ namespace UnityEngine {
         public static string LoadedSceneName { get { return loadedLevel >= 0 && loadedLevel < scenes.Count ? scenes[loadedLevel].Key : ""; } }
 
         // One frame. An exception from game code does not stop the frame; the first one is thrown once it ended.
-        public static void RunFrame() { Guard(Frame); }
+        // The input (the host's touches) runs at the start of the Update pass, where the engine's input events come.
+        public static void RunFrame(Action input = null) { Guard(() => Frame(input)); }
 
         public static void RunSeconds(float seconds) {
             int frames = (int)Math.Ceiling(seconds / FrameLength - 1e-3);
             Guard(() => {
                 for (int i = 0; i < frames; i++)
-                    Frame();
+                    Frame(null);
             });
         }
 
@@ -137,7 +138,7 @@ namespace UnityEngine {
 
         // ================= Frame
 
-        private static void Frame() {
+        private static void Frame(Action input) {
             List<Action> due = nextFrame;
             nextFrame = new List<Action>();
             Time.Advance();
@@ -153,6 +154,8 @@ namespace UnityEngine {
                 try { Pass("FixedUpdate"); }
                 finally { Time.inFixedUpdate = false; }
             }
+            if (input != null)
+                Safely(input);
             Pass("Update");
 
             foreach (Coroutine co in coroutines.ToArray())
