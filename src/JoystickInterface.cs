@@ -41,6 +41,8 @@ public class JoystickInterface : MonoBehaviour
 
 	public void resetValues(string joystickName) {
 		try {
+			// Read first: the indexer's set would add an unknown name instead of throwing.
+			Vector2 oldValue = joyValues[joystickName];
 			joyValues[joystickName] = new Vector2(0, 0);
 			// Any reset clears JoyInUse, even while another joystick is still held.
 			JoyInUse = false;
