@@ -638,10 +638,13 @@ public class CubeNumber : MonoBehaviour {
         counts[baseName] = ++n;
         name = baseName + n;
         System.Console.WriteLine("spawned: " + name);
+        TouchPad();
     }
 
-    // The physics engine reports a cube spawned on a pad as entering the pad's trigger.
-    void Start() {
+    // The physics engine reports a cube spawned on a pad as entering the pad's trigger at its next
+    // step, before the player's next touch: done at once, so that a command right after the spawn
+    // finds the cube counted on its pad.
+    void TouchPad() {
         Collider cube = GetComponent<Collider>();
         foreach (Collider c in Physics.OverlapSphere(transform.position, 0.5f)) {
             if (c.isTrigger && c.GetComponent<CubeSpawner>() != null) {
