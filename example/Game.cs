@@ -325,15 +325,22 @@ public class Game {
         Touch(trigger, other, enter);
     }
 
+    /// <summary>A cube that left the spawner pad it sat on leaves the pad's trigger.</summary>
+    public static void LeavePad(Collider cube) {
+        Collider pad;
+        if(onPad.TryGetValue(cube, out pad)) {
+            Touch(pad, cube, false);
+        }
+    }
+
     /// <summary>
     /// A contact as the physics engine reports it: a cube that enters a trigger other than a
     /// gripper's has left the spawner pad it sat on.
     /// </summary>
     public static void Touch(Collider trigger, Collider other, bool enter) {
         bool pad = trigger.GetComponent<CubeSpawner>() != null;
-        Collider oldPad;
-        if(enter && !pad && trigger.gameObject.tag != "Grip" && onPad.TryGetValue(other, out oldPad)) {
-            Touch(oldPad, other, false);
+        if(enter && !pad && trigger.gameObject.tag != "Grip") {
+            LeavePad(other);
         }
         if(pad && enter) {
             onPad[other] = trigger;

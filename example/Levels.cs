@@ -652,4 +652,11 @@ public class CubeNumber : MonoBehaviour {
             }
         }
     }
+
+    // A cube thrown or pushed off its pad leaves the pad's trigger.
+    void Update() {
+        if (rigidbody.velocity.sqrMagnitude > 0f) {
+            Game.LeavePad(GetComponent<Collider>());
+        }
+    }
 }
