@@ -78,6 +78,16 @@ public static class Kit {
         return animator;
     }
 
+    /// <summary>An AnimationManager whose bool moves its animator from offState to onState and back.</summary>
+    public static AnimationManager BoolAnimation(GameObject go, string boolName, string offState, string onState) {
+        AnimationManager manager = go.AddComponent<AnimationManager>();
+        manager.focusBoolName = boolName;
+        manager.animator = Animator(go, offState, onState);
+        manager.animator.AddTransition(offState, onState, boolName, true);
+        manager.animator.AddTransition(onState, offState, boolName, false);
+        return manager;
+    }
+
     public static GameObject Canvas() {
         return UI("Canvas", null);
     }

@@ -522,11 +522,7 @@ public static class Levels {
         trash.transform.localPosition = new Vector3(1500, 80, 0);
 
         GameObject trashPanel = Kit.UI("TrashPanel", trash);
-        AnimationManager lid = trashPanel.AddComponent<AnimationManager>();
-        lid.focusBoolName = "Open";
-        lid.animator = Kit.Animator(trashPanel, "Closed", "Opened");
-        lid.animator.AddTransition("Closed", "Opened", "Open", true);
-        lid.animator.AddTransition("Opened", "Closed", "Open", false);
+        Kit.BoolAnimation(trashPanel, "Open", "Closed", "Opened");
         gui.trashPanel = trashPanel;
 
         GameObject flash = Kit.UI("FlashPanel", null);

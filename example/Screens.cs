@@ -236,11 +236,7 @@ public static class Screens {
         // The face works while the buttons are hidden.
         GameObject face = Kit.UI("Face", gui);
         face.AddComponent<Image>().sprite = Kit.Sprite("Face");
-        AnimationManager faceAnimation = face.AddComponent<AnimationManager>();
-        faceAnimation.focusBoolName = "Working";
-        faceAnimation.animator = Kit.Animator(face, "Idle", "Working");
-        faceAnimation.animator.AddTransition("Idle", "Working", "Working", true);
-        faceAnimation.animator.AddTransition("Working", "Idle", "Working", false);
+        Kit.BoolAnimation(face, "Working", "Idle", "Working");
         controller.faceAnimator = face;
 
         GameObject managerObject = Kit.Obj("RestoreManager");
