@@ -10,9 +10,15 @@ public class LevelTests {
 
     // ---- helpers
 
-    /// <summary>A new game, the level opened from the menu (the cheat opens every level).</summary>
+    /// <summary>
+    /// A new game, the level opened from the menu (the cheat opens every level); the level pack's
+    /// levels with the pack given by the test's own call.
+    /// </summary>
     static Game Open(int level) {
         Game g = Play.Start();
+        if (level > 5) {
+            StoreInventory.GiveItem(PurchaseGameManager.levelPack1Id, 1);
+        }
         g.Do("click Menu", "click CheatUnlock", "click Level" + level);
         Assert.Equal("Level" + level, EngineHost.LoadedSceneName);
         return g;
