@@ -89,6 +89,8 @@ public static class Screens {
         menu.purchaseLevel = "E-AppPurchase";
         menu.restoreLevel = "C-RestorePurchases";
         menu.levelNames = LevelNames();
+        // A shipped menu: the cheat-unlock button does nothing.
+        menu.allowCheatLevelUnlock = false;
 
         // Level select: 15 buttons, star panels under the first 14 (starManagers[i] shows level i + 1).
         GameObject levelSelect = Kit.UI("LevelSelect", gui);

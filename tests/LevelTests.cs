@@ -11,15 +11,16 @@ public class LevelTests {
     // ---- helpers
 
     /// <summary>
-    /// A new game, the level opened from the menu (the cheat opens every level); the level pack's
-    /// levels with the pack given by the test's own call.
+    /// A new game, the level opened from the menu with the earlier levels won (saved progress);
+    /// the level pack's levels with the pack given by the test's own call.
     /// </summary>
     static Game Open(int level) {
         Game g = Play.Start();
+        LevelLocks.UnlockLevel(level);
         if (level > 5) {
             StoreInventory.GiveItem(PurchaseGameManager.levelPack1Id, 1);
         }
-        g.Do("click Menu", "click CheatUnlock", "click Level" + level);
+        g.Do("click Menu", "click Level" + level);
         Assert.Equal("Level" + level, EngineHost.LoadedSceneName);
         return g;
     }

@@ -21,7 +21,8 @@ public class ScreenTests {
 
     static Game Level2() {
         Game g = Play.Start();
-        g.Do("click Menu", "click CheatUnlock", "click Level2");
+        LevelLocks.UnlockLevel(2);
+        g.Do("click Menu", "click Level2");
         Assert.Equal("Level2", EngineHost.LoadedSceneName);
         return g;
     }
@@ -76,6 +77,10 @@ public class ScreenTests {
         Assert.Equal("BuyLevelIcon6", Play.Find<Button>("Level6").image.sprite.name);
         Assert.NotNull(Play.Find<Button>("Buy"));
 
+        // The host's menu is a shipped one: the cheat opens nothing unless the test allows it.
+        g.Do("click CheatUnlock");
+        Assert.False(Play.Find<Button>("Level15").interactable);
+        Play.Find<MainMenuGuiController>("MainMenuGui").allowCheatLevelUnlock = true;
         g.Do("click CheatUnlock");
         Assert.True(Play.Find<Button>("Level15").interactable);
         g.Do("click CheatUnlock");
@@ -270,7 +275,7 @@ public class ScreenTests {
         g.Do("click Mode", "wait 4");
         Assert.Contains("sound: TimerDing volume 0.5", Play.NotesSince(mark));
 
-        g.Do("click Exit", "click Settings", "click SoundFx", "click Back", "click CheatUnlock", "click Level2");
+        g.Do("click Exit", "click Settings", "click SoundFx", "click Back", "click Level2");
         mark = Play.Mark;
         g.Do("click Mode", "wait 4");
         Assert.NotEqual("", Play.Find<Text>("Timer").text);
@@ -323,14 +328,15 @@ public class ScreenTests {
     [Fact]
     public void PurchaseGate_Level6ButtonLeadsToPurchaseWhileUnpaid_KeepsItsNameOncePackGiven() {
         Game g = Play.Start();
-        g.Do("click Menu", "click CheatUnlock", "click Level6");
+        LevelLocks.UnlockLevel(6);
+        g.Do("click Menu", "click Level6");
         Assert.Equal("E-AppPurchase", EngineHost.LoadedSceneName);
         StoreInventory.GiveItem("level.pack.1.id", 1);
         g.Do("wait 1.2");
         Assert.Equal("B-MainMenu", EngineHost.LoadedSceneName);
         Assert.Equal("LevelIcon6", Play.Find<Button>("Level6").image.sprite.name);
         Assert.Null(Play.Find<Button>("Buy"));
-        g.Do("click CheatUnlock", "click Level6");
+        g.Do("click Level6");
         Assert.Equal("Level6", EngineHost.LoadedSceneName);
     }
 
