@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Screens {
 
-    /// <summary>MainMenuGameManager.demoCanExpire in the menu scene; only a test sets it.</summary>
+    /// <summary>MainMenuGameManager.demoCanExpire in the menu scene: the demo build (the host's --demo).</summary>
     public static bool MenuDemoCanExpire = false;
 
     /// <summary>How long the credits animation scrolls before it reaches "CreditsDone".</summary>

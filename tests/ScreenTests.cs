@@ -30,7 +30,7 @@ public class ScreenTests {
     // ---- the jobs
 
     [Fact]
-    public void LandingPage_UnlocksLevel1_PlayFadesThenLoadsIt_MenuAndQuit() {
+    public void LandingPage_UnlocksLevel1_PlayFadesThenLoadsIt_SavedProgressPlaysOn_MenuAndQuit() {
         Game g = Play.Start();
         Assert.Equal(1, PlayerPrefs.GetInt("lvl-1"));
         Assert.NotNull(Play.Find<HideAfterFade>("IntroPanel"));
@@ -41,6 +41,20 @@ public class ScreenTests {
         Assert.NotNull(Play.Find<FadeOutAnimator>("FadePanel"));
         g.Do("wait 1.2");
         Assert.Equal("Level1", EngineHost.LoadedSceneName);
+
+        // Progress saved by an earlier run, as the host's --prefs keeps it.
+        PlayerPrefs.file = System.IO.Path.GetTempFileName();
+        try {
+            Play.Start();
+            LevelLocks.UnlockLevel(2);
+            PlayerPrefs.Save();
+            Play.Start().Do("click Play", "wait 1.2");
+            Assert.Equal("Level2", EngineHost.LoadedSceneName);
+        }
+        finally {
+            System.IO.File.Delete(PlayerPrefs.file);
+            PlayerPrefs.file = null;
+        }
 
         Play.Start().Do("click Menu");
         Assert.Equal("B-MainMenu", EngineHost.LoadedSceneName);
@@ -199,7 +213,7 @@ public class ScreenTests {
     }
 
     [Fact]
-    public void Restore_LandingFreezesTimeMeanwhile_ScreenHidesButtonsShowsOutcome_RetryDone() {
+    public void Restore_LandingFreezesTimeMeanwhile_IPhoneSettingsOpenScreen_HidesButtonsShowsOutcome_RetryDone() {
         // The landing page as the engine starts it, frame by frame.
         EngineHost.Reset();
         Screens.Register(Levels.Register);
@@ -211,13 +225,22 @@ public class ScreenTests {
         Assert.Contains("store: restore finished (nothing found)", EngineHost.Notes);
         Assert.Equal(1f, Time.timeScale);
 
-        Game g = Play.Start();
-        g.Do("click Menu");
+        // On iPhone no restore runs by itself; the settings' Restore opens the restore screen.
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Game g;
+        try {
+            g = Play.Start();
+            g.Do("click Menu", "click Settings");
+        }
+        finally {
+            Application.platform = RuntimePlatform.LinuxPlayer;
+        }
+        Assert.DoesNotContain("store: restoring transactions", EngineHost.Notes);
         Assert.Single(EngineHost.Notes, n => n.StartsWith("store: initialized"));
         Assert.DoesNotContain("store: already initialized", EngineHost.Notes);
-        Application.LoadLevel("C-RestorePurchases");
+        EngineHost.RunFrame(Play.Find<Button>("Restore").onClick.Invoke);
         EngineHost.RunFrame();
-        EngineHost.RunFrame();
+        Assert.Equal("C-RestorePurchases", EngineHost.LoadedSceneName);
         string look = g.Do("look");
         Assert.Contains("texts: \"Restoring purchases...\"", look);
         Assert.DoesNotContain("buttons:", look);

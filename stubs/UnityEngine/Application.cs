@@ -1,10 +1,9 @@
-// Stand-in for UnityEngine's Application: level loading (at the end of the frame, through EngineHost), Quit, OpenURL, platform.
+// Stand-in for UnityEngine's Application: level loading (at the end of the frame, through EngineHost), Quit, OpenURL,
+// platform (a non-iPhone player unless the host sets another before it builds the game; EngineHost.Reset leaves it).
 namespace UnityEngine {
     public static class Application {
         public static int loadedLevel { get { return EngineHost.loadedLevel; } }
-        public static string loadedLevelName { get { return EngineHost.LoadedSceneName; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
         public static void LoadLevel(string name) { EngineHost.RequestLoad(EngineHost.SceneIndex(name), name); }
         public static void LoadLevel(int index) { EngineHost.RequestLoad(index, index.ToString()); }
@@ -12,13 +11,6 @@ namespace UnityEngine {
         public static AsyncOperation LoadLevelAsync(string name) {
             AsyncOperation operation = new AsyncOperation();
             if (EngineHost.RequestLoad(EngineHost.SceneIndex(name), name))
-                EngineHost.loadOperations.Add(operation);
-            return operation;
-        }
-
-        public static AsyncOperation LoadLevelAsync(int index) {
-            AsyncOperation operation = new AsyncOperation();
-            if (EngineHost.RequestLoad(index, index.ToString()))
                 EngineHost.loadOperations.Add(operation);
             return operation;
         }

@@ -57,7 +57,7 @@ namespace UnityEngine {
             suspended = guardDepth = 0;
             firstError = null;
             Time.Reset();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Load();
             Resources.Clear();
             Screen.sleepTimeout = -2;
             AudioListener.volume = 1f;

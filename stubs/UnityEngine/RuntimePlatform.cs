@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's RuntimePlatform: the players a build can run on (here always LinuxPlayer).
+// Stand-in for UnityEngine's RuntimePlatform: the players a build can run on (LinuxPlayer unless the host sets another).
 namespace UnityEngine {
     public enum RuntimePlatform {
         OSXEditor = 0,
