@@ -478,6 +478,7 @@ public static class Levels {
         panel.AddComponent<Image>();
         ScorePanelGuiController score = panel.AddComponent<ScorePanelGuiController>();
         score.defaultScoreText = "Score: x";
+        score.defaultTotalCubeText = "Cubes in total: x";
         score.scoreText = Kit.Label("ScoreText", panel, "Score: x");
         score.goalAchievedText = Kit.Label("GoalText", panel, "");
         score.totalCubeText = Kit.Label("TotalCubes", panel, "Cubes in total: x");

@@ -7,6 +7,7 @@ public class ScorePanelGuiController : MonoBehaviour
 	public Text goalAchievedText;
 	public Text totalCubeText;
 	public string defaultScoreText;
+	public string defaultTotalCubeText;
 	public string successText = "Success!";
 	public string failureText = "Failure!";
 
@@ -67,9 +68,7 @@ public class ScorePanelGuiController : MonoBehaviour
 			if(GameManager.Current.addToCubeScore){
 				totalCubeText.gameObject.SetActive(true);
 				int totalScore = CubeScoreInterface.getCubeScore();
-				// The placeholder is replaced in place, so once the "x" is gone later calls leave
-				// the text unchanged.
-				totalCubeText.text = totalCubeText.text.Replace("x", totalScore.ToString());
+				totalCubeText.text = defaultTotalCubeText.Replace("x", totalScore.ToString());
 				totalCubeText.gameObject.BroadcastMessage("FocusAnimation", SendMessageOptions.DontRequireReceiver);
 			}
 			else{

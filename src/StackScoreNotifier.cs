@@ -32,8 +32,11 @@ public class StackScoreNotifier : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Sets the count back; the cubes still in the trigger stay counted at the next contact (the
+    /// ones destroyed by a mode switch drop out then).
+    /// </summary>
     public void reset() {
-        stackedCubes.Clear();
         stackCount = 0;
     }
 }

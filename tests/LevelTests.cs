@@ -153,6 +153,18 @@ public class LevelTests {
     }
 
     [Fact]
+    public void ScorePanel_RetryThenSecondWinShowsTheNewTotal() {
+        Game g = Open(2);
+        for (int round = 1; round <= 2; round++) {
+            g.Do("wait 1.5", "click Mode", "wait 3.1");
+            Score(g, 5);
+            g.Do("wait 0.1");
+            Assert.Equal("Cubes in total: " + 5 * round, Text("TotalCubes"));
+            g.Do("click Retry");
+        }
+    }
+
+    [Fact]
     public void ProgrammedPlay_SaveFlashesAndFlies_LoadRestoresPose_ModeReplaysTheSlots() {
         Game g = Open(3);
         g.Do("wait 1.5");
@@ -337,6 +349,15 @@ public class LevelTests {
         g.Do("wait 3.1");
         g.Do("enter Platform " + Cube());
         Assert.Equal("1", Text("BinScore"));
+    }
+
+    [Fact]
+    public void Stacking_RefusedModeSwitchKeepsTheStackedCubes() {
+        Game g = Open(9);
+        g.Do("wait 1.5", "enter Platform Cube1", "enter Platform Cube2", "click Mode");
+        Assert.True(GameManager.Current.inManualMode());
+        g.Do("enter Platform Cube3");
+        Assert.Equal("3", Text("BinScore"));
     }
 
     [Fact]
