@@ -17,12 +17,12 @@ public class Game {
 
     private TextWriter output = Console.Out;
 
-    // The cubes that sit in a spawner pad's trigger, with the pad.
-    private static Dictionary<Collider, Collider> onPad = new Dictionary<Collider, Collider>();
+    // Every (trigger, other) pair in contact: an enter (or a spawn on a pad) adds it, an exit removes it.
+    private static HashSet<KeyValuePair<Collider, Collider>> inside = new HashSet<KeyValuePair<Collider, Collider>>();
 
     public Game() {
         EngineHost.Reset();
-        onPad.Clear();
+        inside.Clear();
         Screens.Register(Levels.Register);
         Guard(EngineHost.LoadFirstScene);
         for(int i = 0; i < 3; i++) {
@@ -322,14 +322,19 @@ public class Game {
         if(trigger == null || other == null) {
             throw new CommandError((trigger == null ? words[1] : words[2]) + " has no collider");
         }
+        // The physics engine never reports an exit without an enter.
+        if(!enter && !inside.Contains(new KeyValuePair<Collider, Collider>(trigger, other))) {
+            throw new CommandError(words[2] + " is not in " + words[1] + "'s trigger");
+        }
         Touch(trigger, other, enter);
     }
 
     /// <summary>A cube that left the spawner pad it sat on leaves the pad's trigger.</summary>
     public static void LeavePad(Collider cube) {
-        Collider pad;
-        if(onPad.TryGetValue(cube, out pad)) {
-            Touch(pad, cube, false);
+        foreach(KeyValuePair<Collider, Collider> pair in new List<KeyValuePair<Collider, Collider>>(inside)) {
+            if(pair.Value == cube && pair.Key.GetComponent<CubeSpawner>() != null) {
+                Touch(pair.Key, cube, false);
+            }
         }
     }
 
@@ -342,16 +347,12 @@ public class Game {
         if(enter && !pad && trigger.gameObject.tag != "Grip") {
             LeavePad(other);
         }
-        if(pad && enter) {
-            onPad[other] = trigger;
-        }
-        else if(pad) {
-            onPad.Remove(other);
-        }
         if(enter) {
+            inside.Add(new KeyValuePair<Collider, Collider>(trigger, other));
             EngineHost.TriggerEnter(trigger, other);
         }
         else {
+            inside.Remove(new KeyValuePair<Collider, Collider>(trigger, other));
             EngineHost.TriggerExit(trigger, other);
         }
     }
@@ -368,12 +369,34 @@ public class Game {
         EngineHost.BreakJoint(joint);
     }
 
-    /// <summary>Scene name, the active texts (not the buttons' labels), buttons and toggles.</summary>
+    /// <summary>
+    /// Scene name, the active texts (not the buttons' labels), buttons and toggles; then what the
+    /// screen shows of the arms (pose in whole degrees, gripper, control), rails (carriage target),
+    /// the camera (position, focus) and the shown sprites (not a control's own placeholder art).
+    /// </summary>
     private void Look() {
         List<string> texts = new List<string>();
         List<string> buttons = new List<string>();
         List<string> toggles = new List<string>();
+        List<string> arms = new List<string>();
+        List<string> rails = new List<string>();
+        List<string> cameras = new List<string>();
+        List<string> sprites = new List<string>();
         foreach(GameObject go in ActiveObjects()) {
+            RobotController arm = go.GetComponent<RobotController>();
+            RailController rail = go.GetComponent<RailController>();
+            FocusSwitchCamera focus = go.GetComponent<FocusSwitchCamera>();
+            Image image = go.GetComponent<Image>();
+            if(arm != null) {
+                Syrania.RobotInterface pose = arm.getRobotInterface();
+                arms.Add(go.transform.root.name + " " + string.Join(" ", Array.ConvertAll(pose.angle, a => (int)Math.Round(a)))
+                    + (pose.gripper ? " closed" : " open") + (arm.ActiveControl ? " (control)" : ""));
+            }
+            if(rail != null) rails.Add(go.name + " target " + rail.getTargetValue().ToString("F1", CultureInfo.InvariantCulture));
+            if(focus != null) cameras.Add(go.transform.position.ToString() + " on " + (focus.target != null ? focus.target.name : "nothing"));
+            if(image != null && image.enabled && image.sprite != null && !(IsControl(go) && image.sprite.name == go.name)) {
+                sprites.Add(go.name + "=" + image.sprite.name);
+            }
             Button button = go.GetComponent<Button>();
             Toggle toggle = go.GetComponent<Toggle>();
             Text text = go.GetComponent<Text>();
@@ -396,6 +419,10 @@ public class Game {
         if(texts.Count > 0) Print("texts: " + string.Join(" | ", texts));
         if(buttons.Count > 0) Print("buttons: " + string.Join(", ", buttons));
         if(toggles.Count > 0) Print("toggles: " + string.Join(", ", toggles));
+        if(arms.Count > 0) Print("arms: " + string.Join(" | ", arms));
+        if(rails.Count > 0) Print("rails: " + string.Join(", ", rails));
+        if(cameras.Count > 0) Print("camera: " + string.Join(", ", cameras));
+        if(sprites.Count > 0) Print("sprites: " + string.Join(", ", sprites));
     }
 
     private static bool IsControlLabel(GameObject go) {

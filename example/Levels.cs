@@ -483,7 +483,10 @@ public static class Levels {
         score.goalAchievedText = Kit.Label("GoalText", panel, "");
         score.totalCubeText = Kit.Label("TotalCubes", panel, "Cubes in total: x");
         score.stars = new Image[3];
-        for (int i = 0; i < 3; i++) score.stars[i] = Kit.UI("Star" + (i + 1), panel).AddComponent<Image>();
+        for (int i = 0; i < 3; i++) {
+            score.stars[i] = Kit.UI("Star" + (i + 1), panel).AddComponent<Image>();
+            score.stars[i].sprite = Kit.Sprite("Star");
+        }
         score.nextLevelButton = Kit.Button("NextLevel", panel, delegate { gui.OnClickNextLevel(); }, "Next Level").gameObject;
         score.retryButton = Kit.Button("Retry", panel, delegate { gui.OnClickRetry(); }, "Retry").gameObject;
         score.skipLevelButton = Kit.Button("Skip", panel, delegate { gui.OnClickNextLevel(); }, "Skip").gameObject;

@@ -524,7 +524,10 @@ public class LevelTests {
         Assert.Contains("spawned", g.Do("wait 1.5"));
 
         cube = Cube();
-        g.Do("exit Spawner " + cube, "exit Spawner " + cube);
+        g.Do("exit Spawner " + cube);
+        Assert.Contains("error: " + cube + " is not in Spawner's trigger", g.Run("exit Spawner " + cube));
+        // No physics engine reports that second exit: the spawner's handler is called directly.
+        Play.Find<CubeSpawner>("Spawner").OnTriggerExit(Play.Find<Collider>(cube));
         Assert.Contains("exception: SyraniaException: negative item or cube count", g.Run("wait 2"));
     }
 
