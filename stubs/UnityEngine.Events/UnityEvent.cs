@@ -11,10 +11,8 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> m_Calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
 
-        // Calls the listeners in the order they were added; a listener added or removed during the call takes effect next time.
+        // Calls the listeners in the order they were added; a listener added during the call takes effect next time.
         public void Invoke()
         {
             foreach (UnityAction call in m_Calls.ToArray())
@@ -27,8 +25,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {

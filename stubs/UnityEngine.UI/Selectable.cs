@@ -3,9 +3,6 @@ namespace UnityEngine.UI
 {
     public struct ColorBlock
     {
-        public Color normalColor;
-        public Color highlightedColor;
-        public Color pressedColor;
         public Color disabledColor;
 
         public static ColorBlock defaultColorBlock
@@ -13,9 +10,6 @@ namespace UnityEngine.UI
             get
             {
                 ColorBlock block;
-                block.normalColor = new Color(1f, 1f, 1f, 1f);
-                block.highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f);
-                block.pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f);
                 block.disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f);
                 return block;
             }
@@ -24,9 +18,7 @@ namespace UnityEngine.UI
 
     public struct SpriteState
     {
-        public Sprite highlightedSprite;
         public Sprite pressedSprite;
-        public Sprite disabledSprite;
     }
 
     public class Selectable : MonoBehaviour

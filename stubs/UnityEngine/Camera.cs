@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
 
         // The enabled camera tagged "MainCamera" on an active object, or null.
         public static Camera main

@@ -69,19 +69,11 @@ namespace UnityEngine
             return (closest - point).sqrMagnitude;
         }
 
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            Vector3 normal;
-            return IntersectRay(ray, out distance, out normal);
-        }
-
         // Slab test. A ray starting inside hits at distance 0.
-        public bool IntersectRay(Ray ray, out float distance, out Vector3 normal)
+        public bool IntersectRay(Ray ray, out float distance)
         {
             Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
             float near = 0f, far = float.PositiveInfinity;
-            normal = -d;
             for (int axis = 0; axis < 3; axis++)
             {
                 float oa = axis == 0 ? o.x : axis == 1 ? o.y : o.z;
@@ -95,13 +87,7 @@ namespace UnityEngine
                 }
                 float t1 = (la - oa) / da, t2 = (ha - oa) / da;
                 if (t1 > t2) { float swap = t1; t1 = t2; t2 = swap; }
-                if (t1 > near)
-                {
-                    near = t1;
-                    normal = Vector3.zero;
-                    float sign = da > 0f ? -1f : 1f;
-                    if (axis == 0) normal.x = sign; else if (axis == 1) normal.y = sign; else normal.z = sign;
-                }
+                near = Math.Max(near, t1);
                 far = Math.Min(far, t2);
                 if (near > far) { distance = 0f; return false; }
             }

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Component: a part of a GameObject; name, tag, lookups and messages go to that object.
-using System;
-
 namespace UnityEngine {
     public class Component : Object {
         internal GameObject gameObjectField;
@@ -14,10 +12,7 @@ namespace UnityEngine {
         public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
         public Rigidbody rigidbody { get { return gameObjectField.rigidbody; } }
 
-        public bool CompareTag(string tag) { return gameObjectField.tag == tag; }
-
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
@@ -25,10 +20,6 @@ namespace UnityEngine {
         public void SendMessage(string methodName, SendMessageOptions options) { gameObjectField.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
             gameObjectField.SendMessage(methodName, value, options);
-        }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObjectField.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-            gameObjectField.BroadcastMessage(methodName, value, options);
         }
 
         // Engine parts (Animator, ...) override this; called once a frame after coroutines and Invokes, before

@@ -18,7 +18,6 @@ namespace UnityEngine {
 
     public sealed class Coroutine : YieldInstruction {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         internal readonly string methodName;   // when started by name
         internal bool done;
         private readonly List<IEnumerator> stack = new List<IEnumerator>(); // nested IEnumerators
@@ -28,7 +27,6 @@ namespace UnityEngine {
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName) {
             this.owner = owner;
-            this.routine = routine;
             this.methodName = methodName;
             stack.Add(routine);
         }

@@ -7,7 +7,7 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine {
     public static class EngineHost {
-        public static float FrameLength = 1f / 60f;   // unscaled seconds per frame
+        public const float FrameLength = 1f / 60f;   // unscaled seconds per frame
         public static bool QuitRequested;
         public static List<string> Notes = new List<string>();
 
@@ -148,8 +148,8 @@ namespace UnityEngine {
                     b.started = true;
                     Safely(() => CallLifeCycle(b, "Start"));
                 }
-            // At timeScale 1 one FixedUpdate a frame (Time.fixedDeltaTime defaults to FrameLength), none at 0.
-            for (; Time.fixedDeltaTime > 0f && Time.fixedAccumulator + 1e-6 >= Time.fixedDeltaTime; Time.fixedAccumulator -= Time.fixedDeltaTime) {
+            // At timeScale 1 one FixedUpdate a frame (Time.fixedDeltaTime is FrameLength), none at 0.
+            for (; Time.fixedAccumulator + 1e-6 >= Time.fixedDeltaTime; Time.fixedAccumulator -= Time.fixedDeltaTime) {
                 Time.inFixedUpdate = true;
                 try { Pass("FixedUpdate"); }
                 finally { Time.inFixedUpdate = false; }

@@ -12,14 +12,10 @@ namespace UnityEngine {
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
-        public GameObject(string name, params Type[] components) {
+        public GameObject(string name) {
             this.name = name;
             transformField = (Transform)CreateComponent(typeof(Transform));
             EngineHost.Register(this);
-            foreach (Type type in components)
-                AddComponent(type);
         }
 
         public Transform transform { get { return transformField; } }
@@ -41,8 +37,6 @@ namespace UnityEngine {
             activeSelfField = value;
             EngineHost.Activate(this);
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         // ---- Components
 
@@ -82,13 +76,11 @@ namespace UnityEngine {
             return c;
         }
 
-        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-
-        public Component GetComponent(Type type) {
+        public T GetComponent<T>() {
             foreach (Component c in components)
-                if (type.IsInstanceOfType(c))
-                    return c;
-            return null;
+                if (c is T)
+                    return (T)(object)c;
+            return default(T);
         }
 
         public T[] GetComponents<T>() { return components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray(); }
@@ -123,12 +115,10 @@ namespace UnityEngine {
             Report(Deliver(methodName, value), "SendMessage", methodName, options);
         }
 
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
+        public void BroadcastMessage(string methodName, SendMessageOptions options) {
             bool received = false;
             foreach (Transform t in GetComponentsInChildren<Transform>())
-                received |= t.gameObject.Deliver(methodName, value);
+                received |= t.gameObject.Deliver(methodName, null);
             Report(received, "BroadcastMessage", methodName, options);
         }
 

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public Rigidbody connectedBody { get; set; }
         public float breakForce { get; set; } = Mathf.Infinity;
-        public float breakTorque { get; set; } = Mathf.Infinity;
     }
 
     public class FixedJoint : Joint

@@ -8,11 +8,6 @@ namespace UnityEngine
         private static readonly List<string> names = new List<string>
             { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
 
-        public int value;
-
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int intVal) { LayerMask mask; mask.value = intVal; return mask; }
-
         // An unknown name gets the next free number on its first use, and keeps it.
         public static int NameToLayer(string layerName)
         {
@@ -25,11 +20,6 @@ namespace UnityEngine
                 layer = names.Count - 1;
             }
             return layer;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < names.Count ? names[layer] : "";
         }
     }
 }

@@ -42,17 +42,6 @@ namespace UnityEngine {
                     co.done = true;
         }
 
-        public void StopCoroutine(IEnumerator routine) {
-            foreach (Coroutine co in EngineHost.coroutines)
-                if (ReferenceEquals(co.owner, this) && co.routine == routine)
-                    co.done = true;
-        }
-
-        public void StopCoroutine(Coroutine routine) {
-            if (routine != null && ReferenceEquals(routine.owner, this))
-                routine.done = true;
-        }
-
         public void StopAllCoroutines() {
             foreach (Coroutine co in EngineHost.coroutines)
                 if (ReferenceEquals(co.owner, this))
@@ -65,8 +54,6 @@ namespace UnityEngine {
         public void InvokeRepeating(string methodName, float time, float repeatRate) {
             EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, methodName = methodName, due = Time.timeD + time, repeatRate = repeatRate });
         }
-
-        public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
 
         public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.methodName == methodName); }
 

@@ -68,24 +68,12 @@ namespace UnityEngine {
             return (Object[])result;
         }
 
-        public static Object FindObjectOfType(Type type) {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-
         // ---- Instantiate: the hierarchy is copied first, then every field, with references into it remapped.
 
         private static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation) {
             if (IsNull(original))
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject;
-            if ((object)source == null && original is Component)
-                source = ((Component)original).gameObject;
-            if ((object)source == null) {
-                Object copy = (Object)original.MemberwiseClone();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = (GameObject)original;
 
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             List<Component> sources = new List<Component>();
@@ -107,7 +95,7 @@ namespace UnityEngine {
                 EngineHost.suspended--;
             }
             EngineHost.Activate(clone);
-            return (Object)map[original];
+            return clone;
         }
 
         private static GameObject CloneTree(GameObject source, Transform parent, Dictionary<object, object> map, List<Component> sources) {
@@ -141,7 +129,7 @@ namespace UnityEngine {
         }
 
         // Objects inside the hierarchy map to their copies, others stay shared; containers and the plain
-        // classes of the game and the stand-ins are copied; delegates on copied objects are re-aimed.
+        // classes of the game and the stand-ins are copied.
         private static object CopyValue(object value, Dictionary<object, object> map) {
             if (value == null || value is string || value.GetType().IsValueType)
                 return value;
@@ -151,17 +139,6 @@ namespace UnityEngine {
             if (value is Object)
                 return value;
             Type type = value.GetType();
-            if (value is Delegate) {
-                Delegate result = null;
-                foreach (Delegate d in ((Delegate)value).GetInvocationList()) {
-                    object target;
-                    Delegate part = d;
-                    if (d.Target is Object && map.TryGetValue(d.Target, out target))
-                        part = Delegate.CreateDelegate(d.GetType(), target, d.Method);
-                    result = Delegate.Combine(result, part);
-                }
-                return result;
-            }
             if (value is Array) {
                 Array source = (Array)value;
                 Array array = (Array)source.Clone();

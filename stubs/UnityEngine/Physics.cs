@@ -7,26 +7,19 @@ namespace UnityEngine
     {
         public static int solverIterationCount = 6;
 
-        public static bool Raycast(Ray ray) { RaycastHit hit; return Raycast(ray, out hit, Mathf.Infinity); }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
-
         // Hits the nearest enabled collider (triggers too, as the engine's default) on an active object.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = new RaycastHit();
             bool found = false;
+            float nearest = 0f;
             foreach (Collider collider in ActiveColliders())
             {
                 float distance;
-                Vector3 normal;
-                if (collider.bounds.IntersectRay(ray, out distance, out normal) && distance <= maxDistance
-                    && (!found || distance < hitInfo.distance))
+                if (collider.bounds.IntersectRay(ray, out distance) && (!found || distance < nearest))
                 {
-                    hitInfo.collider = collider;
-                    hitInfo.distance = distance;
+                    nearest = distance;
                     hitInfo.point = ray.GetPoint(distance);
-                    hitInfo.normal = normal;
                     found = true;
                 }
             }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Quaternion: rotations (Euler angles in the engine's Z, X, Y order, degrees).
+// Stand-in for UnityEngine's Quaternion: rotations (angles in degrees).
 using System;
 using System.Globalization;
 
@@ -25,14 +25,6 @@ namespace UnityEngine
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
         }
 
-        // Rotates about z, then x, then y, as the engine does.
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-        }
-
-        public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
-
         public static Quaternion Inverse(Quaternion q)
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
@@ -40,8 +32,6 @@ namespace UnityEngine
                 return identity;
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
-
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
@@ -76,34 +66,6 @@ namespace UnityEngine
             }
             float t = Mathf.Sqrt(1f + f.z - r.x - u.y) * 2f;
             return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, 0.25f * t, (r.y - u.x) / t);
-        }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Vector3 r = this * Vector3.right, u = this * Vector3.up, f = this * Vector3.forward;
-                float ex = (float)Math.Asin(Mathf.Clamp(-f.y, -1f, 1f));
-                float ey, ez;
-                if (Mathf.Abs(f.y) < 0.9999f)
-                {
-                    ey = (float)Math.Atan2(f.x, f.z);
-                    ez = (float)Math.Atan2(r.y, u.y);
-                }
-                else
-                {
-                    ey = (float)Math.Atan2(-r.z, r.x);
-                    ez = 0f;
-                }
-                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-            }
-            set { this = Euler(value); }
-        }
-
-        private static float Wrap(float degrees)
-        {
-            degrees %= 360f;
-            return degrees < 0f ? degrees + 360f : degrees;
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

@@ -1,22 +1,9 @@
-// Stand-in for UnityEngine's Random: one seeded generator; InitState (or seed) makes a run repeatable.
+// Stand-in for UnityEngine's Random: one generator, a new seed each run.
 namespace UnityEngine
 {
     public static class Random
     {
-        private static int currentSeed = System.Environment.TickCount;
-        private static System.Random generator = new System.Random(currentSeed);
-
-        public static void InitState(int seed)
-        {
-            currentSeed = seed;
-            generator = new System.Random(seed);
-        }
-
-        public static int seed
-        {
-            get { return currentSeed; }
-            set { InitState(value); }
-        }
+        private static readonly System.Random generator = new System.Random();
 
         // A float in [0, 1], both ends included.
         public static float value

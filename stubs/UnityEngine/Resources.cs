@@ -8,16 +8,12 @@ namespace UnityEngine {
 
         internal static void Clear() { cache.Clear(); }
 
-        // With no type asked for, nothing is known about the asset: null.
-        public static Object Load(string path) { return null; }
-
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-        public static Object Load(string path, Type type) {
+        public static T Load<T>(string path) where T : Object {
+            Type type = typeof(T);
             string key = type.FullName + ":" + path;
             Object asset;
             if (cache.TryGetValue(key, out asset))
-                return asset;
+                return (T)asset;
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(AudioClip))
                 asset = new AudioClip(name, 1f);
@@ -28,7 +24,7 @@ namespace UnityEngine {
             else
                 return null;
             cache[key] = asset;
-            return asset;
+            return (T)asset;
         }
     }
 }

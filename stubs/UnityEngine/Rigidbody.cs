@@ -10,16 +10,13 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public Vector3 centerOfMass { get; set; }
         public RigidbodyConstraints constraints { get; set; }
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
         public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
 
         public bool IsSleeping() { return false; }
         public void WakeUp() { }
@@ -41,7 +38,7 @@ namespace UnityEngine
 
         // Pushes away from the explosion (its centre lowered by upwardsModifier), weaker with distance, nothing past radius.
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius,
-                                      float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+                                      float upwardsModifier, ForceMode mode)
         {
             Vector3 center = worldCenterOfMass;
             float distance = Vector3.Distance(center, explosionPosition);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's ScriptableObject: a data object made by CreateInstance (by type or by class name).
+// Stand-in for UnityEngine's ScriptableObject: a data object made by CreateInstance (by class name).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -26,13 +26,7 @@ namespace UnityEngine {
                 Debug.LogError("Instance of " + className + " couldn't be created because there is no script with that name.");
                 return null;
             }
-            return CreateInstance(type);
-        }
-
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-        // Awake and OnEnable run at once, as the engine does for a new instance.
-        public static ScriptableObject CreateInstance(Type type) {
+            // Awake and OnEnable run at once, as the engine does for a new instance.
             ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
             EngineHost.ApplySerializerDefaults(instance);
             EngineHost.CallLifeCycle(instance, "Awake");

@@ -10,9 +10,8 @@ namespace UnityEngine {
         public static float unscaledTime { get { return (float)unscaledTimeD; } }
         public static float deltaTime { get { return inFixedUpdate ? fixedDeltaTime : frameDeltaTime; } }
         public static float unscaledDeltaTime { get; internal set; }
-        // One FixedUpdate a frame at timeScale 1 unless the game sets another step.
-        private static float fixedStep = -1f;
-        public static float fixedDeltaTime { get { return fixedStep > 0f ? fixedStep : EngineHost.FrameLength; } set { fixedStep = value; } }
+        // One FixedUpdate a frame at timeScale 1.
+        public static float fixedDeltaTime { get { return EngineHost.FrameLength; } }
         public static int frameCount { get; internal set; }
         public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
 
@@ -21,7 +20,6 @@ namespace UnityEngine {
             frameDeltaTime = unscaledDeltaTime = 0f;
             inFixedUpdate = false;
             scale = 1f;
-            fixedStep = -1f;
             frameCount = 0;
         }
 

@@ -13,8 +13,6 @@ namespace UnityEngine {
 
         public Transform parent { get { return parentField; } set { SetParent(value, true); } }
 
-        public void SetParent(Transform parent) { SetParent(parent, true); }
-
         public void SetParent(Transform parent, bool worldPositionStays) {
             Vector3 position = this.position, scale = lossyScale;
             Quaternion rotation = this.rotation;
@@ -50,23 +48,6 @@ namespace UnityEngine {
             }
         }
 
-        // A child by name, or a path of names separated by '/'.
-        public Transform Find(string name) {
-            Transform current = this;
-            foreach (string part in name.Split('/')) {
-                Transform next = null;
-                foreach (Transform child in current.children)
-                    if (child.name == part) {
-                        next = child;
-                        break;
-                    }
-                if ((object)next == null)
-                    return null;
-                current = next;
-            }
-            return current;
-        }
-
         public Vector3 position {
             get { return (object)parentField == null ? localPosition : parentField.TransformPoint(localPosition); }
             set { localPosition = (object)parentField == null ? value : parentField.InverseTransformPoint(value); }
@@ -82,10 +63,6 @@ namespace UnityEngine {
         }
 
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-
-        public void LookAt(Transform target) { LookAt(target.position); }
 
         public void LookAt(Vector3 worldPosition) {
             Vector3 direction = worldPosition - position;
@@ -105,7 +82,6 @@ namespace UnityEngine {
         }
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
         private static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 
