@@ -377,29 +377,12 @@ public static class Levels {
         sphere.AddComponent<CubeGoal>();
 
         GameObject coordinator = Kit.Obj("Bouncers", null, 0, 0, 8);
+        GameObject bouncer = CubePrefab("Bouncer", false, false);
+        bouncer.GetComponent<CubeStateManager>().canCubeTeleport = false;
         for (int i = 0; i < 5; i++) {
-            GameObject c = Kit.Obj("Bouncer" + i, coordinator, -2 + i, 0.25f, 0);
-            c.tag = "RobotCube";
-            c.AddComponent<Rigidbody>();
-            Box(c, false, new Vector3(0.5f, 0.5f, 0.5f));
-            c.AddComponent<AudioSource>();
-            GameObject faces = Kit.Obj("Faces", c);
-            Mesh("Face", faces);
-            GameObject body = Kit.Obj("Body", c);
-            Mesh("BodyMesh", body);
-            CubeStateManager state = c.AddComponent<CubeStateManager>();
-            state.sidePanelsParent = faces;
-            state.bodyParent = body;
-            state.canCubeTeleport = false;
-            state.smileMat = new Material("Smile");
-            state.smileBodyMat = new Material("SmileBody");
-            state.frownMat = new Material("Frown");
-            state.frownBodyMat = new Material("FrownBody");
-            state.destroyParticles = Particles("DestroyParticles", c, 0.5f);
-            state.selfDestructDeathSound = Kit.Clip("CubeDeath");
-            state.selfDestructTeleportSound = Kit.Clip("CubeTeleport");
-            state.smileSounds = new[] { Kit.Clip("CubeGiggle") };
-            state.frownSounds = new AudioClip[0];
+            GameObject c = (GameObject)Object.Instantiate(bouncer, new Vector3(-2 + i, 0.25f, 0), Quaternion.identity);
+            c.name = "Bouncer" + i;
+            c.transform.SetParent(coordinator.transform, false);
             c.AddComponent<CubeFollowAnimator>().target = sphere;
         }
 
@@ -626,12 +609,16 @@ public static class Levels {
 /// <summary>
 /// Host helper on the cube assets: Instantiate names every copy "Cube(Clone)", so each spawned cube
 /// is renamed "Cube1", "Cube2", ... ("BombCube1", "GoalCube1", ...) for the player to type, and
-/// the new name is printed (host output, not an engine note).
+/// the new name is printed (host output, not an engine note). A copy the host has named itself
+/// (the last level's bouncers) keeps its name.
 /// </summary>
 public class CubeNumber : MonoBehaviour {
     public static System.Collections.Generic.Dictionary<string, int> counts = new System.Collections.Generic.Dictionary<string, int>();
 
     void Awake() {
+        if (!name.EndsWith("(Clone)")) {
+            return;
+        }
         string baseName = name.Replace("(Clone)", "");
         int n;
         counts.TryGetValue(baseName, out n);

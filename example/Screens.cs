@@ -11,7 +11,7 @@ public static class Screens {
     public static bool MenuDemoCanExpire = false;
 
     /// <summary>How long the credits animation scrolls before it reaches "CreditsDone".</summary>
-    public static float CreditsScrollSeconds = 30f;
+    public const float CreditsScrollSeconds = 30f;
 
     /// <summary>
     /// Registers the screens in build order; registerLevels registers the levels between the
