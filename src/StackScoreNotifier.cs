@@ -33,10 +33,11 @@ public class StackScoreNotifier : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the count back; the cubes still in the trigger stay counted at the next contact (the
-    /// ones destroyed by a mode switch drop out then).
+    /// Sets the count back to the score that the game shows (0 after a mode switch, unchanged after
+    /// a refused one); the cubes still in the trigger stay counted at the next contact (the ones
+    /// destroyed by a mode switch drop out then).
     /// </summary>
     public void reset() {
-        stackCount = 0;
+        stackCount = GameManager.Current.getScore();
     }
 }

@@ -358,6 +358,8 @@ public class LevelTests {
         Assert.True(GameManager.Current.inManualMode());
         g.Do("enter Platform Cube3");
         Assert.Equal("3", Text("BinScore"));
+        g.Do("exit Platform Cube3", "exit Platform Cube2", "click Mode", "exit Platform Cube1");
+        Assert.Equal("0", Text("BinScore"));
     }
 
     [Fact]
