@@ -78,7 +78,7 @@ public class Game {
         case "wait": Guard(delegate { EngineHost.RunSeconds(Math.Max(0f, Number(words, 1))); }); break;
         case "look": Look(); break;
         case "quit": Ended = true; Print("bye"); break;
-        case "help": Print("commands: click NAME, joy X Y, tap NAME [DX DY], doubletap NAME, longtap NAME, drag DX DY, pinch D, enter A B, exit A B, break NAME, wait SECONDS, look, quit"); break;
+        case "help": Print("commands: click NAME, joy X Y, tap [NAME [DX DY]], doubletap [NAME], longtap NAME, drag DX DY, pinch D, enter A B, exit A B, break NAME, wait SECONDS, look, quit"); break;
         default: Print("unknown command: " + words[0] + " (try help)"); break;
         }
     }
@@ -278,11 +278,11 @@ public class Game {
             nameWords -= 2;
         }
         string name = string.Join(" ", words, 1, nameWords);
-        EasyTouch.RaiseSimpleTap(WorldGesture(Find(name, IsWorld), dx, dy));
+        EasyTouch.RaiseSimpleTap(WorldGesture(name.Length == 0 ? null : Find(name, IsWorld), dx, dy));
     }
 
     private void DoubleTap(string name) {
-        EasyTouch.RaiseDoubleTap(WorldGesture(Find(name, IsWorld)));
+        EasyTouch.RaiseDoubleTap(WorldGesture(name.Length == 0 ? null : Find(name, IsWorld)));
     }
 
     private void LongTap(string name) {

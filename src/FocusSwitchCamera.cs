@@ -102,9 +102,10 @@ public class FocusSwitchCamera : MonoBehaviour {
     public virtual void UpdatePosition() {
         Vector3 newCamPosition = targetPosition + offset + addHeight*Vector3.up;
         if(newCamPosition.y < minHeight || newCamPosition.y > maxHeight) {
-            // Out-of-range heights undo the last height step, so addHeight does not keep growing
-            // while the position is pinned at the clamp.
+            // Out-of-range heights undo the last height step once, so addHeight does not keep
+            // growing while the position is pinned at the clamp.
             addHeight -= lastAddedHeight;
+            lastAddedHeight = 0f;
         }
         newCamPosition.y = Mathf.Clamp(newCamPosition.y, minHeight, maxHeight);
         transform.position = newCamPosition;

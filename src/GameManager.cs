@@ -161,7 +161,10 @@ public class GameManager : MonoBehaviour {
             }
         }
         else {
-            // Back to manual mode
+            // Back to manual mode; a countdown still running is called off
+            StopCoroutine("CountdownInSeconds");
+            countingDown = false;
+            guiController.hideCountdown();
             sendCubeSpawnersMessage("EnteringManualMode");
             noClipRobotsUntilInput();
             // Put the cubes back

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class MagneticGrip : MonoBehaviour
 {
     private List<GameObject> potentialGrippedObjects;
-    private List<FixedJoint> gripJoints;
+    private List<FixedJoint> gripJoints = new List<FixedJoint>();
     private bool on;
 
     public bool On
@@ -56,8 +56,6 @@ public class MagneticGrip : MonoBehaviour
 
     private void releaseAll()
     {
-        // gripJoints is only created by gripAll, so turning the grip off before it was ever on
-        // fails here.
         foreach (FixedJoint joint in gripJoints)
         {
             joint.connectedBody.gameObject.SendMessage("GripEnd");

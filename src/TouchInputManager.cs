@@ -50,7 +50,8 @@ public class TouchInputManager : MonoBehaviour {
 	void HandleOn_SimpleTap(Gesture gesture)
 	{
         //dont do any of this if anything in the GUI is selected. in the text input case, this stops the cubes from bouncing
-        if (EventSystem.current.currentSelectedGameObject != null)
+        // A tap on empty space picks nothing, so there is nothing to act on either.
+        if (EventSystem.current.currentSelectedGameObject != null || gesture.pickedObject == null)
         {
             return;
         }
@@ -101,7 +102,7 @@ public class TouchInputManager : MonoBehaviour {
 
     private void HandleOn_DoubleTap(Gesture gesture)
     {
-        if (!EventSystem.current.IsPointerOverGameObject()&&EventSystem.current.currentSelectedGameObject==null)
+        if (!EventSystem.current.IsPointerOverGameObject()&&EventSystem.current.currentSelectedGameObject==null&&gesture.pickedObject!=null)
         {
             GameManager.Current.FocusCamera(gesture.pickedObject);
         }

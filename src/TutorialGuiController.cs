@@ -71,6 +71,12 @@ public class TutorialGuiController : MonoBehaviour
 		if(guiToFocusOn[tutorialIndex] != null){
 			pointAt(guiToFocusOn[tutorialIndex]);
 		}
+
+		// The first section can be the one that starts the level, or the last one, as in
+		// nextTutorialSection.
+		if(tutorialIndex == indexToStartLevel || tutorialIndex == tutorialStrings.Length - 1) {
+			GameManager.Current.TutorialDone();
+		}
 	}
 
 	private IEnumerator UpdatePanelAfterDelay () {
@@ -173,6 +179,8 @@ public class TutorialGuiController : MonoBehaviour
 	private void endTutorial() {
 		notificationPanel.SlideUp(); //off the screen, as though it had never existed.
 		GuiController.showAll(guiToHide);
+		stopPointing();
+		tutorialStarted = false;
 	}
 
 	//next section

@@ -77,7 +77,7 @@ public class LevelTests {
         Assert.InRange(a0, 40f, 50f);
         Assert.True(arm.joints[0].targetRotation == Quaternion.AngleAxis(a0, Vector3.right));
         Assert.True(arm.joints[2].targetRotation == Quaternion.identity);
-        g.Do("tap 2", "joy -1 0", "wait 0.5", "joy 0 0");
+        g.Do("tap", "doubletap", "tap 2", "joy -1 0", "wait 0.5", "joy 0 0");
         Assert.Equal(a0, Angle(0));
         Assert.InRange(Angle(2), -50f, -40f);
         Assert.True(arm.joints[2].targetRotation == Quaternion.AngleAxis(Angle(2), Vector3.right));
@@ -150,6 +150,9 @@ public class LevelTests {
         Assert.Equal("Start", Play.Find<Button>("Mode").GetComponentInChildren<Text>().text);
         Assert.True(GameManager.Current.inManualMode());
         Assert.Equal(1f, Time.timeScale);
+
+        g.Do("click Mode", "wait 1", "click Mode", "wait 2.5");
+        Assert.False(Active("CountdownText") || Active("Timer"));
     }
 
     [Fact]
@@ -496,6 +499,12 @@ public class LevelTests {
         g.Do("tap 2", "wait 0.9");
         Assert.Empty(GameObject.FindGameObjectsWithTag("RobotCube"));
         Assert.Contains("spawned: Cube1", g.Do("wait 0.2"));
+
+        g = Open(1);
+        TutorialGuiController tutorial = Play.Find<TutorialGuiController>("GUI");
+        tutorial.indexToStartLevel = 0;
+        tutorial.startTutorial(Play.Find<NotificationPanelAnimator>("NotificationPanel"));
+        Assert.Contains("spawned: Cube1", g.Do("wait 1.2"));
     }
 
     [Fact]
