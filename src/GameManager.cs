@@ -622,7 +622,7 @@ public class GameManager : MonoBehaviour {
 
     //! \brief When the cube is finally destroyed, we can now spawn a new one.
     public void ScoredCubeDestroyed() {
-        if ((bool)goalCubeSpawner) {
+        if (goalCubeSpawner) {
             goalCubeSpawner.SendMessage("SpawnCube");
         }
     }
