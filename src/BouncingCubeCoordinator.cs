@@ -32,10 +32,9 @@ public class BouncingCubeCoordinator : MonoBehaviour {
 
     private void StartReleasingCubes()
     {
-        float howMany=this.transform.childCount;
         // At most 7 cubes bounce at once; each destroyed released cube starts the next through
         // ReleasedCubeDestroyed.
-        int releaseCount = (int)Mathf.Min(7, howMany);
+        int releaseCount = Mathf.Min(7, this.transform.childCount);
         for (int i = 0; i < releaseCount; i++)
         {
             GameObject gameObj = this.transform.GetChild(i).gameObject;

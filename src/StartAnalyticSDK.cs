@@ -10,7 +10,6 @@ public class StartAnalyticSDK : MonoBehaviour {
 	/// id events are counted under.
 	/// </summary>
 	void Start () {
-        string eventName = string.Empty;
         if(finalReleaseTracking) {
             AnalyticsResult result = UnityAnalytics.StartSDK ("YOUR_PRODUCTION_APP_ID");
             if (debugMode) {

@@ -92,8 +92,7 @@ public class TouchInputManager : MonoBehaviour {
                 // The hit point is passed on even if the ray hits nothing, in which case it stays
                 // at the default zero vector.
                 Physics.Raycast(camRay, out hit);
-                Vector3 pointLocation = Vector3.zero;
-                pointLocation = hit.point;
+                Vector3 pointLocation = hit.point;
                 gesture.pickedObject.SendMessage("SetTargetFromWorldPoint", pointLocation);
             }
 

@@ -12,6 +12,7 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
         public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
         public static float Min(float a, float b) { return a < b ? a : b; }
+        public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Abs(float f) { return Math.Abs(f); }
