@@ -23,9 +23,9 @@ public class LevelLocks : MonoBehaviour {
 	public static bool IsLevelLocked(int levelId) {
 		string key = levelKeyPrefix + levelId;
 		// A level never written reads as 0 and counts as locked.
-		int livingNum = PlayerPrefs.GetInt(key, 0);
+		int lockValue = PlayerPrefs.GetInt(key, 0);
 
-		return livingNum == 0;
+		return lockValue == 0;
 	}
 
 	//star count should be locked from 0 - 3
